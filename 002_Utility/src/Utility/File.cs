@@ -1,0 +1,70 @@
+using System;
+using System.Runtime.InteropServices;
+using System.IO;
+using System.Management;
+
+namespace ICON.Utilities
+{
+    public static class File
+    {
+        [DllImport("kernel32.dll")]
+        [return: MarshalAs(UnmanagedType.U4)]
+        static extern uint GetCompressedFileSizeW([In, MarshalAs(UnmanagedType.LPWStr)] string lpFileName,
+        [Out, MarshalAs(UnmanagedType.U4)] out uint lpFileSizeHigh);
+
+        static long CalculateSize(string file)
+        {
+            FileInfo Info = new FileInfo(file);
+            uint dummy, sectorsPerCluster, result;
+            ulong blockSize = 0;
+
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT BlockSize, NumberOfBlocks FROM Win32_Volume WHERE DriveLetter = '" + Info.Directory.Root.FullName.Trim("\\".ToCharArray()) + "'");
+
+            foreach (ManagementObject vi in searcher.Get())
+            {
+                blockSize = ((ulong)vi["BlockSize"]);
+                break;
+            }
+            searcher.Dispose();
+
+            sectorsPerCluster = (uint)System.Convert.ToUInt16(blockSize);
+            result = GetCompressedFileSizeW(file, out dummy);
+            long size = (long)dummy << 32 | result;
+            size = (size + sectorsPerCluster - 1) / sectorsPerCluster * sectorsPerCluster;
+
+            return size;
+        }
+        public static long SizeOnDisk(string file)
+        {
+            return CalculateSize(file);
+        }
+        public static long SizeOnDisk(string file, SizeType sizeType)
+        {
+            long size = CalculateSize(file);
+
+            switch (sizeType)
+            {
+                case SizeType.Bytes:
+                    break;
+                case SizeType.KiloByte:
+                    size = size / 1024;
+                    break;
+                case SizeType.MegaByte:
+                    size = size / 1048576;
+                    break;
+                case SizeType.GigaByte:
+                    size = size / 1073741824;
+                    break;
+            }
+            return size;
+        }
+
+        public enum SizeType
+        {
+            Bytes = 1,
+            KiloByte = 2,
+            MegaByte = 3,
+            GigaByte = 4
+        }
+    }
+}
