@@ -4,6 +4,7 @@ using System.Text;
 using System.Data;
 using System.Globalization;
 using System.Collections;
+using PELRAZO.Utilities;
 
 namespace ICON.Utilities
 {

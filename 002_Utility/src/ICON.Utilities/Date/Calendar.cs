@@ -1,3 +1,5 @@
+using PELRAZO.Utilities;
+
 namespace ICON.Utilities
 {
     using System;
