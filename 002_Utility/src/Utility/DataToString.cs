@@ -457,7 +457,7 @@ namespace ICON.Utilities
         }
 
         static string[] StrNumber = new string[] { "", "หนึ่ง", "สอง", "สาม", "สี่", "ห้า", "หก", "เจ็ด", "แปด", "เก้า" };
-        static string[] StrUnit = new string[] { "", "สิบ", "ร้อย", "พัน", "หมึ่น", "แสน", "ล้าน" };
+        static string[] StrUnit = new string[] { "", "สิบ", "ร้อย", "พัน", "หมื่น", "แสน", "ล้าน" };
 
         /// <summary>
         /// Convert Money To Thai Baht
