@@ -106,6 +106,8 @@ namespace ICON.Provider
             switch (providerType)
             {
                 case eProviderType.SQLServer:
+                case eProviderType.Oracle:
+                case eProviderType.MySQL:
                     if (database.Trim() == "")
                     {
                         database = "Master";
@@ -174,6 +176,7 @@ namespace ICON.Provider
         }
         public void SetTransaction(FbTransaction transaction)
         {
+            ProviderClient.Transaction = transaction;
         }
         public virtual void BeginTransaction()
         {

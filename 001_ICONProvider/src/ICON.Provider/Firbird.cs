@@ -7,7 +7,7 @@ namespace ICON.Provider
 {
     class Firbird : ConnectionBase, IConnection
     {
-        public FbTransaction Transaction { get; set; }
+        public FbTransaction transaction { get; set; }
         FbConnection con;
         internal Firbird(string connectionString)
         {
@@ -15,15 +15,15 @@ namespace ICON.Provider
         }
         public override void BeginTransaction()
         {
-            this.Transaction = con.BeginTransaction();
+            this.transaction = con.BeginTransaction();
         }
         public override void Commit()
         {
-            this.Transaction.Commit();
+            this.transaction.Commit();
         }
         public override void Rollback()
         {
-            this.Transaction.Rollback();
+            this.transaction.Rollback();
         }
         public override void Open()
         {
@@ -45,17 +45,33 @@ namespace ICON.Provider
                 this.con.Close();
             }
         }
+        public override object Transaction
+        {
+            get
+            {
+                return this.transaction;
+            }
+            set
+            {
+                this.transaction = (FbTransaction)value;
+            }
+        }
+        static FbParameter ToFbParameter(object parameter)
+        {
+            SqlParameter param = (SqlParameter)parameter;
+            return new FbParameter(param.ParameterName, param.Value);
+        }
         public override void ExecuteCommand(string SqlCommand)
         {
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
         public override void ExecuteCommand(string SqlCommand, int timeOut)
         {
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -65,9 +81,9 @@ namespace ICON.Provider
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
             for (int i = 0; i < Parameters.Count; i++)
             {
-                cmd.Parameters.Add(Parameters[i]);
+                cmd.Parameters.Add(ToFbParameter(Parameters[i]));
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
@@ -76,9 +92,9 @@ namespace ICON.Provider
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
             for (int i = 0; i < Parameters.Count; i++)
             {
-                cmd.Parameters.Add(Parameters[i]);
+                cmd.Parameters.Add(ToFbParameter(Parameters[i]));
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
@@ -88,7 +104,7 @@ namespace ICON.Provider
             int identity = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             identity = Convert.ToInt32(cmd.ExecuteScalar());
             cmd.Dispose();
             return identity;
@@ -98,10 +114,10 @@ namespace ICON.Provider
             int identity = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
-                cmd.Parameters.Add(Parameters[i]);
+                cmd.Parameters.Add(ToFbParameter(Parameters[i]));
             }
             identity = Convert.ToInt32(cmd.ExecuteScalar());
             cmd.Dispose();
@@ -111,7 +127,7 @@ namespace ICON.Provider
         {
             object obj = 0;
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             obj = cmd.ExecuteScalar();
             cmd.Dispose();
             return obj;
@@ -120,10 +136,10 @@ namespace ICON.Provider
         {
             object obj = 0;
             FbCommand cmd = new FbCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
-                cmd.Parameters.Add(Parameters[i]);
+                cmd.Parameters.Add(ToFbParameter(Parameters[i]));
             }
             obj = cmd.ExecuteScalar();
             cmd.Dispose();
@@ -133,7 +149,7 @@ namespace ICON.Provider
         {
             DataTable tabl = new DataTable();
             FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             adap.Fill(tabl);
             adap.Dispose();
             return tabl;
@@ -142,11 +158,35 @@ namespace ICON.Provider
         {
             DataTable tabl = new DataTable();
             FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
-                adap.SelectCommand.Parameters.Add(Parameters[i]);
+                adap.SelectCommand.Parameters.Add(ToFbParameter(Parameters[i]));
             }
+            adap.Fill(tabl);
+            adap.Dispose();
+            return tabl;
+        }
+        public override DataTable ExecuteQuery(string SqlCommand, int timeOut)
+        {
+            DataTable tabl = new DataTable();
+            FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
+            adap.SelectCommand.Transaction = transaction;
+            adap.SelectCommand.CommandTimeout = timeOut;
+            adap.Fill(tabl);
+            adap.Dispose();
+            return tabl;
+        }
+        public override DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters, int timeOut)
+        {
+            DataTable tabl = new DataTable();
+            FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
+            adap.SelectCommand.Transaction = transaction;
+            for (int i = 0; i < Parameters.Count; i++)
+            {
+                adap.SelectCommand.Parameters.Add(ToFbParameter(Parameters[i]));
+            }
+            adap.SelectCommand.CommandTimeout = timeOut;
             adap.Fill(tabl);
             adap.Dispose();
             return tabl;
@@ -155,7 +195,7 @@ namespace ICON.Provider
         {
             DataSet ds = new DataSet();
             FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             adap.Fill(ds);
             adap.Dispose();
             return ds;
@@ -164,14 +204,18 @@ namespace ICON.Provider
         {
             DataSet ds = new DataSet();
             FbDataAdapter adap = new FbDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
-                adap.SelectCommand.Parameters.Add(Parameters[i]);
+                adap.SelectCommand.Parameters.Add(ToFbParameter(Parameters[i]));
             }
             adap.Fill(ds);
             adap.Dispose();
             return ds;
+        }
+        public override DataTable GetSchema(string collectionName)
+        {
+            return con.GetSchema(collectionName);
         }
     }
 }

@@ -7,30 +7,30 @@ namespace ICON.Provider
     internal class MySQL : ConnectionBase, IConnection
     {
         private SqlConnection con;
-        public SqlTransaction Transaction { get; set; }
+        public SqlTransaction transaction { get; set; }
 
         internal MySQL(string connectionString)
         {
             this.ConnectionString = connectionString;
         }
 
-        public void BeginTransaction()
+        public override void BeginTransaction()
         {
-            this.Transaction = con.BeginTransaction();
+            this.transaction = con.BeginTransaction();
         }
 
-        public void Commit()
+        public override void Commit()
         {
-            this.Transaction.Commit();
+            this.transaction.Commit();
 
         }
 
-        public void Rollback()
+        public override void Rollback()
         {
-            this.Transaction.Rollback();
+            this.transaction.Rollback();
         }
 
-        public void Open()
+        public override void Open()
         {
             if (con != null)
             {
@@ -44,70 +44,81 @@ namespace ICON.Provider
             con.Open();
         }
 
-        public void Close()
+        public override void Close()
         {
             con.Close();
         }
+        public override object Transaction
+        {
+            get
+            {
+                return this.transaction;
+            }
+            set
+            {
+                this.transaction = (SqlTransaction)value;
+            }
+        }
 
-        public void ExecuteCommand(string SqlCommand)
+        public override void ExecuteCommand(string SqlCommand)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
 
-        public void ExecuteCommand(string SqlCommand, int timeOut)
+        public override void ExecuteCommand(string SqlCommand, int timeOut)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
 
-        public void ExecuteCommand(string SqlCommand, ParameterCollection Parameters)
+        public override void ExecuteCommand(string SqlCommand, ParameterCollection Parameters)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i]);
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
 
-        public void ExecuteCommand(string SqlCommand, ParameterCollection Parameters, int timeOut)
+        public override void ExecuteCommand(string SqlCommand, ParameterCollection Parameters, int timeOut)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i]);
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
 
-        public int ExecuteInsertIdentity(string SqlCommand)
+        public override int ExecuteInsertIdentity(string SqlCommand)
         {
             int value = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             value = Convert.ToInt32(cmd.ExecuteScalar());
             cmd.Dispose();
             return value;
         }
 
-        public int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
+        public override int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
         {
             int value = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i]);
@@ -118,21 +129,21 @@ namespace ICON.Provider
             return value;
         }
 
-        public object ExecuteScalar(string SqlCommand)
+        public override object ExecuteScalar(string SqlCommand)
         {
             object value = 0;
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             value = cmd.ExecuteScalar();
             cmd.Dispose();
             return value;
         }
 
-        public object ExecuteScalar(string SqlCommand, ParameterCollection Parameters)
+        public override object ExecuteScalar(string SqlCommand, ParameterCollection Parameters)
         {
             object value = 0;
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i]);
@@ -142,21 +153,21 @@ namespace ICON.Provider
             return value;
         }
 
-        public DataTable ExecuteQuery(string SqlCommand)
+        public override DataTable ExecuteQuery(string SqlCommand)
         {
             DataTable output = new DataTable();
             SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
-            ada.SelectCommand.Transaction = Transaction;
+            ada.SelectCommand.Transaction = transaction;
             ada.Fill(output);
             ada.Dispose();
             return output;
         }
 
-        public DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters)
+        public override DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters)
         {
             DataTable output = new DataTable();
             SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
-            ada.SelectCommand.Transaction = Transaction;
+            ada.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 ada.SelectCommand.Parameters.Add(Parameters[i]);
@@ -166,21 +177,47 @@ namespace ICON.Provider
             return output;
         }
 
-        public DataSet ExecuteDataSetQuery(string SqlCommand)
+        public override DataTable ExecuteQuery(string SqlCommand, int timeOut)
         {
-            DataSet output = new DataSet();
+            DataTable output = new DataTable();
             SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
-            ada.SelectCommand.Transaction = Transaction;
+            ada.SelectCommand.Transaction = transaction;
+            ada.SelectCommand.CommandTimeout = timeOut;
             ada.Fill(output);
             ada.Dispose();
             return output;
         }
 
-        public DataSet ExecuteDataSetQuery(string SqlCommand, ParameterCollection Parameters)
+        public override DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters, int timeOut)
+        {
+            DataTable output = new DataTable();
+            SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
+            ada.SelectCommand.Transaction = transaction;
+            for (int i = 0; i < Parameters.Count; i++)
+            {
+                ada.SelectCommand.Parameters.Add(Parameters[i]);
+            }
+            ada.SelectCommand.CommandTimeout = timeOut;
+            ada.Fill(output);
+            ada.Dispose();
+            return output;
+        }
+
+        public override DataSet ExecuteDataSetQuery(string SqlCommand)
         {
             DataSet output = new DataSet();
             SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
-            ada.SelectCommand.Transaction = Transaction;
+            ada.SelectCommand.Transaction = transaction;
+            ada.Fill(output);
+            ada.Dispose();
+            return output;
+        }
+
+        public override DataSet ExecuteDataSetQuery(string SqlCommand, ParameterCollection Parameters)
+        {
+            DataSet output = new DataSet();
+            SqlDataAdapter ada = new SqlDataAdapter(SqlCommand, con);
+            ada.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 ada.SelectCommand.Parameters.Add(Parameters[i]);
@@ -188,6 +225,11 @@ namespace ICON.Provider
             ada.Fill(output);
             ada.Dispose();
             return output;
+        }
+
+        public override DataTable GetSchema(string collectionName)
+        {
+            return con.GetSchema(collectionName);
         }
     }
 }

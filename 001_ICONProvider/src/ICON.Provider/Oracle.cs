@@ -6,25 +6,25 @@ namespace ICON.Provider
 {
     class Oracle : ConnectionBase, IConnection
     {
-        public SqlTransaction Transaction { get; set; }
+        public SqlTransaction transaction { get; set; }
         SqlConnection con;
         internal Oracle(string connectionString)
         {
             this.ConnectionString = connectionString;
         }
-        public void  BeginTransaction()
+        public override void BeginTransaction()
         {
-            this.Transaction = con.BeginTransaction();
+            this.transaction = con.BeginTransaction();
         }
-	    public void Commit()
+	    public override void Commit()
         {
-            this.Transaction.Commit();
+            this.transaction.Commit();
         }
-        public void Rollback()
+        public override void Rollback()
         {
-            this.Transaction.Rollback();
+            this.transaction.Rollback();
         }
-        public void Open()
+        public override void Open()
         {
             if (con != null)
             {
@@ -37,64 +37,75 @@ namespace ICON.Provider
             this.con.ConnectionString = this.ConnectionString;
             this.con.Open();
         }
-        public void Close()
+        public override void Close()
         {
             this.con.Close();
         }
-        public void ExecuteCommand(string SqlCommand)
+        public override object Transaction
+        {
+            get
+            {
+                return this.transaction;
+            }
+            set
+            {
+                this.transaction = (SqlTransaction)value;
+            }
+        }
+        public override void ExecuteCommand(string SqlCommand)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
-        public void ExecuteCommand(string SqlCommand, int timeOut)
+        public override void ExecuteCommand(string SqlCommand, int timeOut)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
-        public void ExecuteCommand(string SqlCommand, ParameterCollection Parameters)
+        public override void ExecuteCommand(string SqlCommand, ParameterCollection Parameters)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i] as SqlParameter);
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
-        public void ExecuteCommand(string SqlCommand, ParameterCollection Parameters, int timeOut)
+        public override void ExecuteCommand(string SqlCommand, ParameterCollection Parameters, int timeOut)
         {
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i] as SqlParameter);
             }
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             cmd.CommandTimeout = timeOut;
             cmd.ExecuteNonQuery();
             cmd.Dispose();
         }
-        public int ExecuteInsertIdentity(string SqlCommand)
+        public override int ExecuteInsertIdentity(string SqlCommand)
         {
             int identity = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             identity = Convert.ToInt32(cmd.ExecuteScalar());
             cmd.Dispose();
             return identity;
         }
-        public int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
+        public override int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
         {
             int identity = 0;
             SqlCommand += "; SELECT @@IDENTITY";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i] as SqlParameter);
@@ -103,20 +114,20 @@ namespace ICON.Provider
             cmd.Dispose();
             return identity;
         }
-        public object ExecuteScalar(string SqlCommand)
+        public override object ExecuteScalar(string SqlCommand)
         {
             object obj = 0;
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             obj = cmd.ExecuteScalar();
             cmd.Dispose();
             return obj;
         }
-        public object ExecuteScalar(string SqlCommand, ParameterCollection Parameters)
+        public override object ExecuteScalar(string SqlCommand, ParameterCollection Parameters)
         {
             object obj = 0;
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
-            cmd.Transaction = Transaction;
+            cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 cmd.Parameters.Add(Parameters[i] as SqlParameter);
@@ -125,20 +136,20 @@ namespace ICON.Provider
             cmd.Dispose();
             return obj;
         }
-        public DataTable ExecuteQuery(string SqlCommand)
+        public override DataTable ExecuteQuery(string SqlCommand)
         {
             DataTable tabl = new DataTable();
             SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             adap.Fill(tabl);
             adap.Dispose();
             return tabl;
         }
-        public DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters)
+        public override DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters)
         {
             DataTable tabl = new DataTable();
             SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 adap.SelectCommand.Parameters.Add(Parameters[i] as SqlParameter);
@@ -147,20 +158,44 @@ namespace ICON.Provider
             adap.Dispose();
             return tabl;
         }
-        public DataSet ExecuteDataSetQuery(string SqlCommand)
+        public override DataTable ExecuteQuery(string SqlCommand, int timeOut)
+        {
+            DataTable tabl = new DataTable();
+            SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
+            adap.SelectCommand.Transaction = transaction;
+            adap.SelectCommand.CommandTimeout = timeOut;
+            adap.Fill(tabl);
+            adap.Dispose();
+            return tabl;
+        }
+        public override DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters, int timeOut)
+        {
+            DataTable tabl = new DataTable();
+            SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
+            adap.SelectCommand.Transaction = transaction;
+            for (int i = 0; i < Parameters.Count; i++)
+            {
+                adap.SelectCommand.Parameters.Add(Parameters[i] as SqlParameter);
+            }
+            adap.SelectCommand.CommandTimeout = timeOut;
+            adap.Fill(tabl);
+            adap.Dispose();
+            return tabl;
+        }
+        public override DataSet ExecuteDataSetQuery(string SqlCommand)
         {
             DataSet ds = new DataSet();
             SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             adap.Fill(ds);
             adap.Dispose();
             return ds;
         }
-        public DataSet ExecuteDataSetQuery(string SqlCommand, ParameterCollection Parameters)
+        public override DataSet ExecuteDataSetQuery(string SqlCommand, ParameterCollection Parameters)
         {
             DataSet ds = new DataSet();
             SqlDataAdapter adap = new SqlDataAdapter(SqlCommand, this.con);
-            adap.SelectCommand.Transaction = Transaction;
+            adap.SelectCommand.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
             {
                 adap.SelectCommand.Parameters.Add(Parameters[i] as SqlParameter);
@@ -168,6 +203,10 @@ namespace ICON.Provider
             adap.Fill(ds);
             adap.Dispose();
             return ds;
+        }
+        public override DataTable GetSchema(string collectionName)
+        {
+            return con.GetSchema(collectionName);
         }
     }
 }
