@@ -42,16 +42,6 @@ namespace ICON.Tests
             this.database = database;
         }
 
-        static ParameterCollection Parameters(params object[] nameValues)
-        {
-            var parameters = new ParameterCollection();
-            for (int i = 0; i < nameValues.Length; i += 2)
-            {
-                parameters.AddWithValue((string)nameValues[i], nameValues[i + 1]);
-            }
-            return parameters;
-        }
-
         [Fact]
         public void CommandsQueriesAndScalar()
         {
@@ -60,8 +50,8 @@ namespace ICON.Tests
                 connection.ExecuteCommand("create table items (id integer not null, name varchar(50), amount numeric(10,2), due timestamp)");
                 connection.ExecuteCommand("insert into items (id, name, amount) values (1, 'pen', 12.50)");
                 connection.ExecuteCommand("insert into items values (@id, @name, @amount, @due)",
-                    Parameters("@id", 2, "@name", "book", "@amount", 99.75m, "@due", new DateTime(2026, 12, 10, 14, 30, 0)));
-                connection.ExecuteCommand("insert into items (id, name) values (@id, @name)", Parameters("@id", 3, "@name", DBNull.Value), 30);
+                    Parameters.Of("@id", 2, "@name", "book", "@amount", 99.75m, "@due", new DateTime(2026, 12, 10, 14, 30, 0)));
+                connection.ExecuteCommand("insert into items (id, name) values (@id, @name)", Parameters.Of("@id", 3, "@name", DBNull.Value), 30);
                 connection.ExecuteCommand("update items set amount = 1 where id = 3", 30);
 
                 DataTable all = connection.ExecuteQuery("select id, name, amount, due from items order by id");
@@ -72,15 +62,15 @@ namespace ICON.Tests
                 Assert.Equal(DBNull.Value, all.Rows[2]["name"]);
 
                 Assert.Equal(2, connection.ExecuteQuery("select id from items where amount > 1", 30).Rows.Count);
-                Assert.Equal("book", connection.ExecuteQuery("select name from items where id = @id", Parameters("@id", 2)).Rows[0][0]);
-                Assert.Equal(1m, connection.ExecuteQuery("select amount from items where id = @id", Parameters("@id", 3), 30).Rows[0][0]);
+                Assert.Equal("book", connection.ExecuteQuery("select name from items where id = @id", Parameters.Of("@id", 2)).Rows[0][0]);
+                Assert.Equal(1m, connection.ExecuteQuery("select amount from items where id = @id", Parameters.Of("@id", 3), 30).Rows[0][0]);
 
                 DataSet set = connection.ExecuteDataSetQuery("select id from items");
                 Assert.Equal(3, set.Tables[0].Rows.Count);
-                Assert.Single(connection.ExecuteDataSetQuery("select id from items where name = @name", Parameters("@name", "pen")).Tables[0].Rows);
+                Assert.Single(connection.ExecuteDataSetQuery("select id from items where name = @name", Parameters.Of("@name", "pen")).Tables[0].Rows);
 
                 Assert.Equal(113.25m, connection.ExecuteScalar("select sum(amount) from items"));
-                Assert.Equal(2L, connection.ExecuteScalar("select count(*) from items where id > @id", Parameters("@id", 1)));
+                Assert.Equal(2L, connection.ExecuteScalar("select count(*) from items where id > @id", Parameters.Of("@id", 1)));
             }
         }
 
@@ -98,7 +88,7 @@ namespace ICON.Tests
                 connection.Commit();
 
                 connection.BeginTransaction();
-                connection.ExecuteCommand("insert into moves values (@id)", Parameters("@id", 2));
+                connection.ExecuteCommand("insert into moves values (@id)", Parameters.Of("@id", 2));
                 connection.Rollback();
 
                 connection.SetTransaction((FbTransaction)null);

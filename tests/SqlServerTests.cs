@@ -10,17 +10,7 @@ namespace ICON.Tests
     // Against the SQL Server stand-in (stubs/SqlServer), which hands the SQL on to MariaDB: the SQL here is MariaDB's.
     public class SqlServerTests
     {
-        public static readonly string Server = Environment.GetEnvironmentVariable("ICON_SQLSERVER") ?? "127.0.0.1,1433";
-
-        static ParameterCollection Parameters(params object[] nameValues)
-        {
-            var parameters = new ParameterCollection();
-            for (int i = 0; i < nameValues.Length; i += 2)
-            {
-                parameters.AddWithValue((string)nameValues[i], nameValues[i + 1]);
-            }
-            return parameters;
-        }
+        static readonly string Server = Environment.GetEnvironmentVariable("ICON_SQLSERVER") ?? "127.0.0.1,1433";
 
         [Fact]
         public void CommandsQueriesAndScalar()
@@ -32,8 +22,8 @@ namespace ICON.Tests
                 connection.ExecuteCommand("create table sql_items (id int, name varchar(50), amount decimal(10,2), due datetime)", 30);
                 connection.ExecuteCommand("insert into sql_items values (1, 'pen', 12.50, null)");
                 connection.ExecuteCommand("insert into sql_items values (@id, @name, @amount, @due)",
-                    Parameters("@id", 2, "@name", "O'Neil", "@amount", 99.75m, "@due", new DateTime(2026, 12, 10, 14, 30, 0)));
-                connection.ExecuteCommand("insert into sql_items values (@id, @name, null, null)", Parameters("@id", 3, "@name", DBNull.Value), 30);
+                    Parameters.Of("@id", 2, "@name", "O'Neil", "@amount", 99.75m, "@due", new DateTime(2026, 12, 10, 14, 30, 0)));
+                connection.ExecuteCommand("insert into sql_items values (@id, @name, null, null)", Parameters.Of("@id", 3, "@name", DBNull.Value), 30);
 
                 DataTable all = connection.ExecuteQuery("select id, name, amount, due from sql_items order by id");
                 Assert.Equal(3, all.Rows.Count);
@@ -43,17 +33,17 @@ namespace ICON.Tests
                 Assert.Equal(DBNull.Value, all.Rows[2]["name"]);
 
                 Assert.Single(connection.ExecuteQuery("select id from sql_items where amount > 50", 30).Rows);
-                Assert.Equal("pen", connection.ExecuteQuery("select name from sql_items where id = @id", Parameters("@id", 1)).Rows[0][0]);
-                Assert.Equal(2, connection.ExecuteQuery("select id from sql_items where id < @id", Parameters("@id", 3), 30).Rows.Count);
+                Assert.Equal("pen", connection.ExecuteQuery("select name from sql_items where id = @id", Parameters.Of("@id", 1)).Rows[0][0]);
+                Assert.Equal(2, connection.ExecuteQuery("select id from sql_items where id < @id", Parameters.Of("@id", 3), 30).Rows.Count);
 
                 DataSet set = connection.ExecuteDataSetQuery("select id from sql_items; select name from sql_items where id = 1");
                 Assert.Equal(2, set.Tables.Count);
                 Assert.Equal(3, set.Tables[0].Rows.Count);
                 Assert.Equal("pen", set.Tables[1].Rows[0][0]);
-                Assert.Single(connection.ExecuteDataSetQuery("select id from sql_items where name = @name", Parameters("@name", "pen")).Tables[0].Rows);
+                Assert.Single(connection.ExecuteDataSetQuery("select id from sql_items where name = @name", Parameters.Of("@name", "pen")).Tables[0].Rows);
 
                 Assert.Equal(112.25m, connection.ExecuteScalar("select sum(amount) from sql_items"));
-                Assert.Equal(2, System.Convert.ToInt32(connection.ExecuteScalar("select count(*) from sql_items where id > @id", Parameters("@id", 1))));
+                Assert.Equal(2, System.Convert.ToInt32(connection.ExecuteScalar("select count(*) from sql_items where id > @id", Parameters.Of("@id", 1))));
             }
         }
 
@@ -67,7 +57,7 @@ namespace ICON.Tests
                 connection.ExecuteCommand("create table sql_numbered (id int auto_increment primary key, name varchar(50))");
 
                 Assert.Equal(1, connection.ExecuteInsertIdentity("insert into sql_numbered (name) values ('first')"));
-                Assert.Equal(2, connection.ExecuteInsertIdentity("insert into sql_numbered (name) values (@name)", Parameters("@name", "second")));
+                Assert.Equal(2, connection.ExecuteInsertIdentity("insert into sql_numbered (name) values (@name)", Parameters.Of("@name", "second")));
             }
         }
 
@@ -86,7 +76,7 @@ namespace ICON.Tests
                 connection.Commit();
 
                 connection.BeginTransaction();
-                connection.ExecuteCommand("insert into sql_moves values (@id)", Parameters("@id", 2));
+                connection.ExecuteCommand("insert into sql_moves values (@id)", Parameters.Of("@id", 2));
                 Assert.Equal(2, connection.ExecuteQuery("select id from sql_moves").Rows.Count);
                 connection.Rollback();
 
@@ -127,14 +117,14 @@ namespace ICON.Tests
                 connection.Open();
                 connection.ExecuteCommand("drop table if exists " + table);
                 connection.ExecuteCommand("create table " + table + " (id int, name varchar(50))");
-                connection.ExecuteCommand("insert into " + table + " values (@id, @name)", Parameters("@id", 1, "@name", "kept"));
+                connection.ExecuteCommand("insert into " + table + " values (@id, @name)", Parameters.Of("@id", 1, "@name", "kept"));
 
                 connection.BeginTransaction();
                 Assert.IsType<SqlTransaction>(connection.Transaction);
                 connection.ExecuteCommand("insert into " + table + " values (2, 'discarded')");
                 connection.Rollback();
 
-                Assert.Equal("kept", connection.ExecuteQuery("select name from " + table + " where id = @id", Parameters("@id", 1), 30).Rows[0][0]);
+                Assert.Equal("kept", connection.ExecuteQuery("select name from " + table + " where id = @id", Parameters.Of("@id", 1), 30).Rows[0][0]);
                 Assert.Single(connection.ExecuteQuery("select id from " + table, 30).Rows);
                 Assert.Contains(connection.GetSchema("Tables").Rows.Cast<DataRow>(), row => (string)row["TABLE_NAME"] == table);
             }
