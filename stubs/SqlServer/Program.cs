@@ -55,14 +55,8 @@ class Session
         {
             while (true)
             {
-                byte type, status;
-                byte[] data = ReadMessage(out type, out status);
-                if ((status & 0x18) != 0 && transaction != null)
-                {
-                    // Connection reset by a pooled client: like SQL Server, drop what an earlier user left open.
-                    transaction.Rollback();
-                    transaction = null;
-                }
+                byte type;
+                byte[] data = ReadMessage(out type);
                 var reply = new Reply();
                 try
                 {
@@ -86,8 +80,10 @@ class Session
                 Send(reply.ToArray());
             }
         }
-        catch (EndOfStreamException) { }
-        catch (IOException) { }
+        catch (IOException)
+        {
+            // The client has gone.
+        }
         finally
         {
             db?.Dispose();
@@ -95,20 +91,14 @@ class Session
         }
     }
 
-    byte[] ReadMessage(out byte type, out byte status)
+    byte[] ReadMessage(out byte type)
     {
         var message = new MemoryStream();
         byte[] header = new byte[8];
-        type = 0;
-        status = 0;
         do
         {
             stream.ReadExactly(header);
-            if (message.Length == 0)
-            {
-                type = header[0];
-                status = header[1];
-            }
+            type = header[0];
             byte[] body = new byte[(header[2] << 8 | header[3]) - 8];
             stream.ReadExactly(body);
             message.Write(body);
@@ -213,7 +203,7 @@ class Session
                     if (!text) return bytes;
                     return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(bytes) : Encoding.Latin1.GetString(bytes);
                 }
-            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x24:
+            case 0x26: case 0x68: case 0x6D: case 0x6F:
                 {
                     pos++;
                     int length = data[pos++];
@@ -225,7 +215,6 @@ class Session
                         case 0x26: return length == 1 ? value[0] : length == 2 ? BitConverter.ToInt16(value) : length == 4 ? BitConverter.ToInt32(value) : BitConverter.ToInt64(value);
                         case 0x68: return value[0] != 0;
                         case 0x6D: return length == 4 ? BitConverter.ToSingle(value) : BitConverter.ToDouble(value);
-                        case 0x24: return new Guid(value);
                         default:
                             return length == 4
                                 ? SqlEpoch.AddDays(BitConverter.ToUInt16(value)).AddMinutes(BitConverter.ToUInt16(value.Slice(2)))
@@ -468,7 +457,6 @@ class Session
                 case TypeCode.DateTime: w.Write(new byte[] { 0x6F, 8 }); break;
                 default:
                     if (type == typeof(byte[])) w.Write(new byte[] { 0xA5, 0xFF, 0xFF });
-                    else if (type == typeof(Guid)) w.Write(new byte[] { 0x24, 16 });
                     else if (type == typeof(TimeSpan)) w.Write(new byte[] { 0x29, 7 });
                     else
                     {
@@ -484,7 +472,7 @@ class Session
             Type type = column.DataType;
             if (value is DBNull)
             {
-                if (Type.GetTypeCode(type) is < TypeCode.Boolean or TypeCode.Char or TypeCode.String && type != typeof(Guid) && type != typeof(TimeSpan)) w.Write(ulong.MaxValue);
+                if (Type.GetTypeCode(type) is < TypeCode.Boolean or TypeCode.Char or TypeCode.String && type != typeof(TimeSpan)) w.Write(ulong.MaxValue);
                 else w.Write((byte)0);
                 return;
             }
@@ -524,12 +512,7 @@ class Session
                         return;
                     }
             }
-            if (value is Guid guid)
-            {
-                w.Write((byte)16);
-                w.Write(guid.ToByteArray());
-            }
-            else if (value is TimeSpan time)
+            if (value is TimeSpan time)
             {
                 w.Write((byte)5);
                 w.Write(BitConverter.GetBytes(time.Ticks), 0, 5);
