@@ -48,6 +48,7 @@ namespace ICON.Provider
         {
             con.Close();
         }
+
         public override object Transaction
         {
             get
