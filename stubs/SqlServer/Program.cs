@@ -299,12 +299,13 @@ class Session
 
     void TransactionRequest(byte[] data, Reply reply)
     {
+        ushort request = BitConverter.ToUInt16(data, Headers(data));
+        if (request == 5) transactionId++;
         byte[] descriptor = new byte[] { 8 }.Concat(BitConverter.GetBytes(transactionId)).ToArray();
-        switch (BitConverter.ToUInt16(data, Headers(data)))
+        switch (request)
         {
             case 5:
                 transaction = db.BeginTransaction();
-                descriptor = new byte[] { 8 }.Concat(BitConverter.GetBytes(++transactionId)).ToArray();
                 reply.EnvChange(8, descriptor, new byte[] { 0 });
                 break;
             case 7:
