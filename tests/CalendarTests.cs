@@ -28,7 +28,7 @@ namespace ICON.Tests
         }
 
         [Fact]
-        public void DateArrayInMonthHoldsTheFiveOrSixWeeksShown()
+        public void DateArrayInMonthHoldsTheFiveOrSixWeeksShownAndInDayTheDay()
         {
             var calendar = new Calendar();
 
@@ -37,10 +37,12 @@ namespace ICON.Tests
             Assert.Equal(new DateTime(2026, 11, 29), december[0]);
             Assert.Equal(new DateTime(2027, 1, 2), december[34]);
 
-            var august = calendar.GetDateArrayInDay(new DateTime(2026, 8, 20));
+            var august = calendar.GetDateArrayInMonth(new DateTime(2026, 8, 20));
             Assert.Equal(42, august.Count);
             Assert.Equal(new DateTime(2026, 7, 26), august[0]);
             Assert.Equal(new DateTime(2026, 9, 5), august[41]);
+
+            Assert.Equal(new object[] { new DateTime(2026, 8, 20) }, calendar.GetDateArrayInDay(new DateTime(2026, 8, 20, 9, 30, 0)).ToArray());
         }
 
         [Fact]

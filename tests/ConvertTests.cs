@@ -21,11 +21,14 @@ namespace ICON.Tests
         public void ToDataTypeSQLWritesLiterals()
         {
             Assert.Equal("'O''Neil'", Convert.ToDataTypeSQL("varchar", "O'Neil"));
+            Assert.Equal("N'สวัสดี'", Convert.ToDataTypeSQL("nvarchar", "สวัสดี"));
             Assert.Equal("NULL", Convert.ToDataTypeSQL("int", "null"));
             Assert.Equal("42", Convert.ToDataTypeSQL("bigint", " 42 "));
             Assert.Equal("1234.50", Convert.ToDataTypeSQL("decimal", "1,234.50"));
             Assert.Equal("0", Convert.ToDataTypeSQL("bit", "False"));
             Assert.Equal("1", Convert.ToDataTypeSQL("bit", "true"));
+            Assert.Equal("0", Convert.ToDataTypeSQL("bit", "0"));
+            Assert.Equal("NULL", Convert.ToDataTypeSQL("bit", "null"));
             Assert.Equal("Convert(DateTime,'2026-12-10') ", Convert.ToDataTypeSQL("datetime", "2026-12-10"));
             Assert.Throws<FormatException>(() => Convert.ToDataTypeSQL("int", "12; drop table x"));
         }
@@ -97,8 +100,9 @@ namespace ICON.Tests
             var rows = Convert.ConvertRowToClass(table);
             Assert.Equal(2, rows.Count);
             Assert.Equal("", rows[1]["Name"]);
-            Assert.Equal("", rows[1]["DueText"]);
-            Assert.False(rows[1].ContainsKey("Due"));
+            Assert.Equal(DBNull.Value, rows[1]["Due"]);
+            Assert.Equal("", rows[1]["DueFullDateText"]);
+            Assert.Equal("", rows[1]["DueShortDateText"]);
             Assert.Equal(0, rows[1]["Amount"]);
             Assert.Equal(false, rows[1]["Paid"]);
         }
@@ -109,7 +113,10 @@ namespace ICON.Tests
             Assert.Equal("หนึ่งร้อยบาทถ้วน", Convert.GetMoneyString(100m));
             Assert.Equal("หนึ่งหมื่นสองพันบาทถ้วน", Convert.GetMoneyString(12000m));
             Assert.Equal("สิบห้าบาทยี่สิบห้าสตางค์", Convert.GetMoneyString(15.25m));
-            Assert.Equal("ยี่สิบหนึ่งบาทห้าสิบสตางค์", Convert.GetMoneyString(21.5m));
+            Assert.Equal("ยี่สิบเอ็ดบาทห้าสิบสตางค์", Convert.GetMoneyString(21.5m));
+            Assert.Equal("หนึ่งร้อยหนึ่งบาทสิบเอ็ดสตางค์", Convert.GetMoneyString(101.11m));
+            Assert.Equal("สิบเอ็ดล้านสองแสนสามหมื่นสี่พันห้าร้อยหกสิบเจ็ดบาทถ้วน", Convert.GetMoneyString(11234567m));
+            Assert.Equal("หนึ่งล้านล้านบาทถ้วน", Convert.GetMoneyString(1000000000000m));
         }
 
         [Fact]

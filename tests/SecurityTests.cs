@@ -12,6 +12,7 @@ namespace ICON.Tests
             string cipher = security.EncryptRJ256("hello, world");
             Assert.NotEqual("hello, world", cipher);
             Assert.Equal("hello, world", security.DecryptRJ256(cipher));
+            Assert.Equal("café สวัสดี", security.DecryptRJ256(security.EncryptRJ256("café สวัสดี")));
         }
 
         [Fact]

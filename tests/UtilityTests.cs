@@ -47,6 +47,7 @@ namespace ICON.Tests
             Assert.Equal("\t", PELRAZO.Utilities.String.Tab());
             Assert.Equal("\t\t\t", PELRAZO.Utilities.String.Tab(3));
             Assert.Equal("900150983CD24FB0D6963F7D28E17F72", PELRAZO.Utilities.String.CalculateMD5Hash("abc"));
+            Assert.Equal("93E2EA9D56D97EA1EF50BEB5C0939014", PELRAZO.Utilities.String.CalculateMD5Hash("สวัสดี"));
         }
     }
 }

@@ -53,7 +53,7 @@ namespace ICON.Utilities
                     returnValue = "'" + value.Replace("'", "''") + "'";
                     break;
                 case "nvarchar":
-                    returnValue = "'" + value.Replace("'", "''") + "'";
+                    returnValue = "N'" + value.Replace("'", "''") + "'";
                     break;
                 case "int":
                     returnValue = ToIntegerSQL(value);
@@ -68,7 +68,9 @@ namespace ICON.Utilities
                     returnValue = ToIntegerSQL(value);
                     break;
                 case "bit":
-                    if(value.ToLower() == "false")
+                    if (string.Equals(value.Trim(), "null", StringComparison.OrdinalIgnoreCase))
+                        returnValue = "NULL";
+                    else if(value.ToLower() == "false" || value.Trim() == "0")
                         returnValue = "0";
                     else
                         returnValue = "1";
@@ -406,7 +408,9 @@ namespace ICON.Utilities
                         }
                         else
                         {
-                            dic[dc.ColumnName + "Text"] = "";
+                            dic[dc.ColumnName] = dr[dc.ColumnName];
+                            dic[dc.ColumnName + "FullDateText"] = "";
+                            dic[dc.ColumnName + "ShortDateText"] = "";
                         }
                         break;
                     case "Decimal":
@@ -469,12 +473,16 @@ namespace ICON.Utilities
             string ConvMoney = "";
             for (int i = Num[0].Length - 1; i >= 0; i--)
             {
-                if (i == 1 && Num[0][(Num[0].Length - 1 - i)] - 48 == 1)
-                    ConvMoney += StrUnit[i];
-                else if (i == 1 && Num[0][(Num[0].Length - 1 - i)] - 48 == 2)
-                    ConvMoney += "ยี่" + StrUnit[i];
+                if (i % 6 == 1 && Num[0][(Num[0].Length - 1 - i)] - 48 == 1)
+                    ConvMoney += StrUnit[i % 6];
+                else if (i % 6 == 1 && Num[0][(Num[0].Length - 1 - i)] - 48 == 2)
+                    ConvMoney += "ยี่" + StrUnit[i % 6];
+                else if (i % 6 == 0 && Num[0][(Num[0].Length - 1 - i)] - 48 == 1 && i + 1 < Num[0].Length && Num[0][(Num[0].Length - 2 - i)] != '0')
+                    ConvMoney += "เอ็ด";
                 else
-                    ConvMoney += StrNumber[Num[0][(Num[0].Length - 1 - i)] - 48] + (Num[0][(Num[0].Length - 1 - i)] - 48 == 0 ? "" : StrUnit[i]);
+                    ConvMoney += StrNumber[Num[0][(Num[0].Length - 1 - i)] - 48] + (Num[0][(Num[0].Length - 1 - i)] - 48 == 0 ? "" : StrUnit[i % 6]);
+                if (i % 6 == 0 && i > 0)
+                    ConvMoney += StrUnit[6];
             }
             ConvMoney += "บาท";
             if (Num[1] != "00")
@@ -485,6 +493,8 @@ namespace ICON.Utilities
                         ConvMoney += StrUnit[i];
                     else if (i == 1 && Num[1][(Num[1].Length - 1 - i)] - 48 == 2)
                         ConvMoney += "ยี่" + StrUnit[i];
+                    else if (i == 0 && Num[1][(Num[1].Length - 1 - i)] - 48 == 1 && Num[1][0] != '0')
+                        ConvMoney += "เอ็ด";
                     else
                         ConvMoney += StrNumber[Num[1][(Num[1].Length - 1 - i)] - 48] + (Num[1][(Num[1].Length - 1 - i)] - 48 == 0 ? "" : StrUnit[i]);
                 }

@@ -27,10 +27,11 @@ namespace ICON.Utilities
             }
             searcher.Dispose();
 
-            sectorsPerCluster = (uint)System.Convert.ToUInt16(blockSize);
+            sectorsPerCluster = (uint)blockSize;
             result = GetCompressedFileSizeW(file, out dummy);
             long size = (long)dummy << 32 | result;
-            size = (size + sectorsPerCluster - 1) / sectorsPerCluster * sectorsPerCluster;
+            if (sectorsPerCluster > 0)
+                size = (size + sectorsPerCluster - 1) / sectorsPerCluster * sectorsPerCluster;
 
             return size;
         }

@@ -59,7 +59,7 @@ namespace PELRAZO.Utilities
 
             csDecrypt.Read(decriptedFromJavascript, 0, decriptedFromJavascript.Length);
 
-            return Encoding.ASCII.GetString(decriptedFromJavascript.Where(w => w.ToString() != "0").ToArray());
+            return Encoding.UTF8.GetString(decriptedFromJavascript.Where(w => w.ToString() != "0").ToArray());
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace PELRAZO.Utilities
 
             var msEncrypt = new System.IO.MemoryStream();
             var csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write);
-            var toEncrypt = Encoding.ASCII.GetBytes(sPublicKey);
+            var toEncrypt = Encoding.UTF8.GetBytes(sPublicKey);
 
             csEncrypt.Write(toEncrypt, 0, toEncrypt.Length);
 

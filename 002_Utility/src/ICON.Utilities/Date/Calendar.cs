@@ -594,7 +594,7 @@ namespace ICON.Utilities
         public ArrayList GetDateArrayInDay(DateTime objDate)
         {
             string thisYearCal = this.CreateCalendar_MonthView(objDate);
-            return objDateArr;
+            return new ArrayList { objDate.Date };
         }
 
         public string CreateCalendar_WeekView(DateTime objDate)
