@@ -19,7 +19,7 @@ namespace PELRAZO.Utilities
         private string sIV = "<placeholder-iv>";
 
         /// <summary>
-        /// Initial value of Zentebex.Utilities.Security
+        /// Initial value of PELRAZO.Utilities.Security
         /// </summary>
         /// <param name="_sKY">Private key of this instance</param>
         /// <param name="_sIV">Private IV of this instance</param>
