@@ -1,8 +1,6 @@
 using System;
-using System.ComponentModel.Design;
 using System.Linq;
 using System.Text;
-using System.Management;
 using System.Security.Cryptography;
 
 namespace PELRAZO.Utilities
@@ -36,30 +34,26 @@ namespace PELRAZO.Utilities
         /// <returns>String containing the plain text</returns>
         public string DecryptRJ256(string prm_text_to_decrypt)
         {
-            var sEncryptionKey = sKy;
-            var sInitVector = sIV;
-            var sPrivateKey = prm_text_to_decrypt;
-
             RijndaelManaged AES = new RijndaelManaged();
             AES.Padding = PaddingMode.Zeros;
             AES.Mode = CipherMode.CBC;
             AES.KeySize = 256;
             AES.BlockSize = 256;
 
-            byte[] key = Encoding.ASCII.GetBytes(sEncryptionKey);
-            byte[] vector = Encoding.ASCII.GetBytes(sInitVector);
+            byte[] key = Encoding.ASCII.GetBytes(sKy);
+            byte[] vector = Encoding.ASCII.GetBytes(sIV);
 
             ICryptoTransform decryptor = AES.CreateDecryptor(key, vector);
 
-            byte[] encrypted = Convert.FromBase64String(sPrivateKey);
-            byte[] decriptedFromJavascript = new byte[encrypted.Length];
+            byte[] encrypted = Convert.FromBase64String(prm_text_to_decrypt);
+            byte[] decryptedFromJavascript = new byte[encrypted.Length];
 
             var msDecrypt = new System.IO.MemoryStream(encrypted);
             var csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
 
-            csDecrypt.Read(decriptedFromJavascript, 0, decriptedFromJavascript.Length);
+            csDecrypt.Read(decryptedFromJavascript, 0, decryptedFromJavascript.Length);
 
-            return Encoding.UTF8.GetString(decriptedFromJavascript.Where(w => w.ToString() != "0").ToArray());
+            return Encoding.UTF8.GetString(decryptedFromJavascript.Where(w => w.ToString() != "0").ToArray());
         }
 
         /// <summary>
@@ -69,25 +63,21 @@ namespace PELRAZO.Utilities
         /// <returns>String containing the cipher text</returns>
         public string EncryptRJ256(string prm_text_to_encrypt)
         {
-            var sEncryptionKey = sKy;
-            var sInitVector = sIV;
-            var sPublicKey = prm_text_to_encrypt;
-
             RijndaelManaged AES = new RijndaelManaged();
             AES.Padding = PaddingMode.Zeros;
             AES.Mode = CipherMode.CBC;
             AES.KeySize = 256;
             AES.BlockSize = 256;
 
-            byte[] key = Encoding.ASCII.GetBytes(sEncryptionKey);
-            byte[] vector = Encoding.ASCII.GetBytes(sInitVector);
+            byte[] key = Encoding.ASCII.GetBytes(sKy);
+            byte[] vector = Encoding.ASCII.GetBytes(sIV);
 
             ICryptoTransform encryptor = AES.CreateEncryptor(key, vector);
 
 
             var msEncrypt = new System.IO.MemoryStream();
             var csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write);
-            var toEncrypt = Encoding.UTF8.GetBytes(sPublicKey);
+            var toEncrypt = Encoding.UTF8.GetBytes(prm_text_to_encrypt);
 
             csEncrypt.Write(toEncrypt, 0, toEncrypt.Length);
 
