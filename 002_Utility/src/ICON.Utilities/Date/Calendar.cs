@@ -11,7 +11,7 @@ namespace ICON.Utilities
 
     public class Calendar
     {
-        private CalendarLanguage lanuage;
+        private CalendarLanguage language;
         private bool showCredit;
         private string headerCssClass;
         private string headerColor;
@@ -51,8 +51,8 @@ namespace ICON.Utilities
 
         public CalendarLanguage Language
         {
-            get { return lanuage; }
-            set { lanuage = value; }
+            get { return language; }
+            set { language = value; }
         }
 
         public bool ShowCredit
@@ -418,18 +418,7 @@ namespace ICON.Utilities
         {
             StringBuilder objStringBuilder = new StringBuilder();
 
-            string date_str = "";
-
-            if (Language == CalendarLanguage.Thai)
-            {
-                date_str = objDate.ToString("dd/MM/yyyy", new CultureInfo("th-TH").DateTimeFormat);
-            }
-            else
-            {
-                date_str = objDate.ToString("dd/MM/yyyy", new CultureInfo("en-US").DateTimeFormat);
-            }
-
-            string date_str_EN = date_str = objDate.ToString("dd/MM/yyyy", new CultureInfo("en-US").DateTimeFormat);
+            string date_str_EN = objDate.ToString("dd/MM/yyyy", new CultureInfo("en-US").DateTimeFormat);
 
             string onClick = "";
             if (DateOnClick != "")
@@ -581,19 +570,19 @@ namespace ICON.Utilities
 
         public ArrayList GetDateArrayInMonth(DateTime objDate)
         {
-            string thisYearCal = this.CreateCalendar_MonthView(objDate);
+            this.CreateCalendar_MonthView(objDate);
             return objDateArr;
         }
 
         public ArrayList GetDateArrayInWeek(DateTime objDate)
         {
-            string thisYearCal = this.CreateCalendar_WeekView(objDate);
+            this.CreateCalendar_WeekView(objDate);
             return objDateArr;
         }
 
         public ArrayList GetDateArrayInDay(DateTime objDate)
         {
-            string thisYearCal = this.CreateCalendar_MonthView(objDate);
+            this.CreateCalendar_MonthView(objDate);
             return new ArrayList { objDate.Date };
         }
 
@@ -789,7 +778,7 @@ namespace ICON.Utilities
 
             objStringBuilder.AppendLine("</tr>");
 
-            int day_index = (int)objDate.Day;
+            int day_index = objDate.Day;
 
             int dayOfWeek = (int)objDate.AddDays(-(day_index - 1)).DayOfWeek;
             DateTime sundayOfThatWeek = objDate.AddDays(-(day_index - 1));
@@ -880,7 +869,7 @@ namespace ICON.Utilities
             int count = 1;
             int MaxRow = 0;
 
-            // Cehck if in that month, has 5 or 6 rows
+            // Check if in that month, has 5 or 6 rows
             if (
                          (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 30 & dayOfWeek == 6) |
                          (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 31 & (dayOfWeek == 5 | dayOfWeek == 6)) |
