@@ -15,7 +15,7 @@ namespace ICON.Utilities
         static long CalculateSize(string file)
         {
             FileInfo Info = new FileInfo(file);
-            uint dummy, sectorsPerCluster, result;
+            uint sizeHigh, clusterSize, result;
             ulong blockSize = 0;
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT BlockSize, NumberOfBlocks FROM Win32_Volume WHERE DriveLetter = '" + Info.Directory.Root.FullName.Trim("\\".ToCharArray()) + "'");
@@ -27,11 +27,11 @@ namespace ICON.Utilities
             }
             searcher.Dispose();
 
-            sectorsPerCluster = (uint)blockSize;
-            result = GetCompressedFileSizeW(file, out dummy);
-            long size = (long)dummy << 32 | result;
-            if (sectorsPerCluster > 0)
-                size = (size + sectorsPerCluster - 1) / sectorsPerCluster * sectorsPerCluster;
+            clusterSize = (uint)blockSize;
+            result = GetCompressedFileSizeW(file, out sizeHigh);
+            long size = (long)sizeHigh << 32 | result;
+            if (clusterSize > 0)
+                size = (size + clusterSize - 1) / clusterSize * clusterSize;
 
             return size;
         }
