@@ -276,9 +276,9 @@ namespace ICON.Utilities
                     var dStringArr = dateString.Split('/');
 
                     return new DateTime(
-                                        int.Parse(dStringArr[2].ToString()),
-                                        int.Parse(dStringArr[1].ToString()),
-                                        int.Parse(dStringArr[0].ToString()),
+                                        int.Parse(dStringArr[2]),
+                                        int.Parse(dStringArr[1]),
+                                        int.Parse(dStringArr[0]),
                                         0, 0, 0, 0
                                             );
 
@@ -286,9 +286,9 @@ namespace ICON.Utilities
                     var dStringArr2 = dateString.Split('-');
 
                     return new DateTime(
-                                        int.Parse(dStringArr2[2].ToString()),
-                                        int.Parse(dStringArr2[1].ToString()),
-                                        int.Parse(dStringArr2[0].ToString()),
+                                        int.Parse(dStringArr2[2]),
+                                        int.Parse(dStringArr2[1]),
+                                        int.Parse(dStringArr2[0]),
                                         0, 0, 0, 0
                                             );
 
@@ -304,9 +304,9 @@ namespace ICON.Utilities
                     var dStringArr3 = dateString.Split('/');
 
                     return new DateTime(
-                                        int.Parse(dStringArr3[2].ToString()),
-                                        int.Parse(dStringArr3[1].ToString()),
-                                        int.Parse(dStringArr3[0].ToString()),
+                                        int.Parse(dStringArr3[2]),
+                                        int.Parse(dStringArr3[1]),
+                                        int.Parse(dStringArr3[0]),
                                         0, 0, 0, 0
                                             );
             }
@@ -339,9 +339,9 @@ namespace ICON.Utilities
                     var dStringArr = dateString.Split('/');
 
                     return new DateTime(
-                                        int.Parse(dStringArr[2].ToString()),
-                                        int.Parse(dStringArr[1].ToString()),
-                                        int.Parse(dStringArr[0].ToString()),
+                                        int.Parse(dStringArr[2]),
+                                        int.Parse(dStringArr[1]),
+                                        int.Parse(dStringArr[0]),
                                         int.Parse(time[0]),
                                         int.Parse(time[1]),
                                         0, 0
@@ -351,9 +351,9 @@ namespace ICON.Utilities
                     var dStringArr2 = dateString.Split('-');
 
                     return new DateTime(
-                                        int.Parse(dStringArr2[2].ToString()),
-                                        int.Parse(dStringArr2[1].ToString()),
-                                        int.Parse(dStringArr2[0].ToString()),
+                                        int.Parse(dStringArr2[2]),
+                                        int.Parse(dStringArr2[1]),
+                                        int.Parse(dStringArr2[0]),
                                         int.Parse(time[0]),
                                         int.Parse(time[1]),
                                         0, 0
@@ -373,9 +373,9 @@ namespace ICON.Utilities
                     var dStringArr3 = dateString.Split('/');
 
                     return new DateTime(
-                                        int.Parse(dStringArr3[2].ToString()),
-                                        int.Parse(dStringArr3[1].ToString()),
-                                        int.Parse(dStringArr3[0].ToString()),
+                                        int.Parse(dStringArr3[2]),
+                                        int.Parse(dStringArr3[1]),
+                                        int.Parse(dStringArr3[0]),
                                         int.Parse(time[0]),
                                         int.Parse(time[1]),
                                         0, 0

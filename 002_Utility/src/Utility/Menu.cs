@@ -33,12 +33,12 @@ namespace ICON.Utilities
             {
                 if (arrActive[i])
                 {
-                    strMenu += "<li class=\"" + CssClass_ListActive + "\"><a onclick=\"DoPostBackTabselect('" + arrValue[i].ToString() + "');\">" + arrText[i].ToString() + "</a></li>";
+                    strMenu += "<li class=\"" + CssClass_ListActive + "\"><a onclick=\"DoPostBackTabselect('" + arrValue[i] + "');\">" + arrText[i] + "</a></li>";
                 }
                 else
                 {
 
-                    strMenu += "<li><a onclick=\"DoPostBackTabselect('" + arrValue[i].ToString() + "');\">" + arrText[i].ToString() + "</a></li>";
+                    strMenu += "<li><a onclick=\"DoPostBackTabselect('" + arrValue[i] + "');\">" + arrText[i] + "</a></li>";
                 }
             }
             strMenu += "</ul>";
