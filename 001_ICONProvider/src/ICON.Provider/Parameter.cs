@@ -8,7 +8,7 @@ namespace ICON.Provider
     {
         public ParameterCollection()
         {
-            ListIndex = new System.Collections.ArrayList();
+            ParameterList = new System.Collections.ArrayList();
         }
 
         ~ParameterCollection()
@@ -22,25 +22,25 @@ namespace ICON.Provider
         }
         private bool disposed = false;
 
-        System.Collections.ArrayList ListIndex;
+        System.Collections.ArrayList ParameterList;
 
         public void AddWithValue(string parameterName, object value)
         {
             SqlParameter param = new SqlParameter(parameterName, value);
-            ListIndex.Add(param);
+            ParameterList.Add(param);
         }
         public int Count
         {
             get
             {
-                return ListIndex.Count;
+                return ParameterList.Count;
             }
         }
         public object this[int index]
         {
             get
             {
-                return ListIndex[index];
+                return ParameterList[index];
             }
         }
         public void Dispose()
@@ -54,8 +54,8 @@ namespace ICON.Provider
             {
                 if (disposing)
                 {
-                    ListIndex.Clear();
-                    ListIndex = null;
+                    ParameterList.Clear();
+                    ParameterList = null;
                 }
             }
             this.disposed = true;
