@@ -192,7 +192,7 @@ namespace ICON.Provider
         }
 
         /// <summary>
-        /// Exjecute a command, the command may be insert, update, delete
+        /// Execute a command, the command may be insert, update, delete
         /// </summary>
         /// <param name="SqlCommand"></param>
         public void ExecuteCommand(string SqlCommand)
@@ -249,9 +249,9 @@ namespace ICON.Provider
         {
            return ProviderClient.ExecuteQuery(SqlCommand);
         }
-        public DataTable ExecuteQuery(string SqlCommand, int tiemOut)
+        public DataTable ExecuteQuery(string SqlCommand, int timeOut)
         {
-            return ProviderClient.ExecuteQuery(SqlCommand, tiemOut);
+            return ProviderClient.ExecuteQuery(SqlCommand, timeOut);
         }
         public DataTable ExecuteQuery(string SqlCommand, ParameterCollection Parameters)
         {

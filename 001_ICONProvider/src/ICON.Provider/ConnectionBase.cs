@@ -35,7 +35,7 @@ namespace ICON.Provider
         }
 
         /// <summary>
-        /// Exjecute a command, the command may be insert, update, delete
+        /// Execute a command, the command may be insert, update, delete
         /// </summary>
         /// <param name="SqlCommand"></param>
         public virtual void ExecuteCommand(string SqlCommand)
