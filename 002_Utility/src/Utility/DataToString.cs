@@ -400,15 +400,14 @@ namespace ICON.Utilities
                         dic[dc.ColumnName] = dr[dc.ColumnName].ToString();
                         break;
                     case "DateTime":
+                        dic[dc.ColumnName] = dr[dc.ColumnName];
                         if (dr[dc.ColumnName] != DBNull.Value)
                         {
-                            dic[dc.ColumnName] = dr[dc.ColumnName];
                             dic[dc.ColumnName + "FullDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy HH:mm");
                             dic[dc.ColumnName + "ShortDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy");
                         }
                         else
                         {
-                            dic[dc.ColumnName] = dr[dc.ColumnName];
                             dic[dc.ColumnName + "FullDateText"] = "";
                             dic[dc.ColumnName + "ShortDateText"] = "";
                         }
