@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Management;

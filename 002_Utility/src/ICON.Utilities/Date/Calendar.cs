@@ -3,7 +3,6 @@ using PELRAZO.Utilities;
 namespace ICON.Utilities
 {
     using System;
-    using System.Collections.Generic;
     using System.Linq;
     using System.Text;
     using System.Collections;
