@@ -96,7 +96,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand)
         {
             int identity = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             cmd.Transaction = this.transaction;
             identity = Convert.ToInt32(cmd.ExecuteScalar());
@@ -106,7 +106,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
         {
             int identity = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             cmd.Transaction = this.transaction;
             for (int i = 0; i < Parameters.Count; i++)

@@ -46,7 +46,10 @@ namespace ICON.Provider
 
         public override void Close()
         {
-            con.Close();
+            if (con != null)
+            {
+                con.Close();
+            }
         }
 
         public override object Transaction
@@ -106,7 +109,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand)
         {
             int value = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
             cmd.Transaction = transaction;
             value = Convert.ToInt32(cmd.ExecuteScalar());
@@ -117,7 +120,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
         {
             int value = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, con);
             cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)

@@ -39,7 +39,10 @@ namespace ICON.Provider
         }
         public override void Close()
         {
-            this.con.Close();
+            if (this.con != null)
+            {
+                this.con.Close();
+            }
         }
         public override object Transaction
         {
@@ -93,7 +96,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand)
         {
             int identity = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             cmd.Transaction = transaction;
             identity = Convert.ToInt32(cmd.ExecuteScalar());
@@ -103,7 +106,7 @@ namespace ICON.Provider
         public override int ExecuteInsertIdentity(string SqlCommand, ParameterCollection Parameters)
         {
             int identity = 0;
-            SqlCommand += "; SELECT @@IDENTITY";
+            SqlCommand += "; SELECT SCOPE_IDENTITY()";
             SqlCommand cmd = new SqlCommand(SqlCommand, this.con);
             cmd.Transaction = transaction;
             for (int i = 0; i < Parameters.Count; i++)
