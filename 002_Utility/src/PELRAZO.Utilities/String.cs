@@ -25,6 +25,7 @@ namespace PELRAZO.Utilities
             MD5 md5 = MD5.Create();
             byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
             byte[] hash = md5.ComputeHash(inputBytes);
+            md5.Dispose();
 
             // step 2, convert byte array to hex string
             StringBuilder sb = new StringBuilder();

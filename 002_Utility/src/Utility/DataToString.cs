@@ -403,8 +403,8 @@ namespace ICON.Utilities
                         dic[dc.ColumnName] = dr[dc.ColumnName];
                         if (dr[dc.ColumnName] != DBNull.Value)
                         {
-                            dic[dc.ColumnName + "FullDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy HH:mm");
-                            dic[dc.ColumnName + "ShortDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy");
+                            dic[dc.ColumnName + "FullDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy HH:mm", (new CultureInfo("en-US")).DateTimeFormat);
+                            dic[dc.ColumnName + "ShortDateText"] = ((DateTime)dr[dc.ColumnName]).ToString("dd/MM/yyyy", (new CultureInfo("en-US")).DateTimeFormat);
                         }
                         else
                         {

@@ -427,9 +427,9 @@ namespace ICON.Utilities
 
             objStringBuilder.AppendLine("<table width='100%' cellspacing=\"0\" class=\"" + DayCssClass + "\">");
             objStringBuilder.AppendLine("   <tr style=\"height:10px;\">");
-            objStringBuilder.AppendLine("       <td style='padding:0 2px;text-align:left;font-weight:lighter;font-size:" + DayDataFontSize + ";'>");
+            objStringBuilder.AppendLine("       <td style='padding:0 2px;text-align:left;font-weight:lighter;font-size:" + DayDataFontSize + "px;'>");
             objStringBuilder.AppendLine("           <a date=\"" + date_str_EN + "\" href='#' " + (onClick != "" ? "onclick=\"" + onClick + "\"" : "") + " >" + dates + "</a>");
-            objStringBuilder.AppendLine("           <span date=\"" + date_str_EN + "\" title=\"Create plan.\" class=\"ui-icon ui-icon-plus\" style=\"float:right;cursor:pointer;display:none;\"><span>");
+            objStringBuilder.AppendLine("           <span date=\"" + date_str_EN + "\" title=\"Create plan.\" class=\"ui-icon ui-icon-plus\" style=\"float:right;cursor:pointer;display:none;\"></span>");
             objStringBuilder.AppendLine("       </td>");
             objStringBuilder.AppendLine("   </tr>");
             if (htDayData.ContainsKey(objDate))
@@ -669,9 +669,9 @@ namespace ICON.Utilities
                 {
                     str = GetWeekTableStyle(true, false);
                     objStringBuilder.Append(" onmouseout=\"this.style.borderColor='" + this.DayColor_Selected + "'\"");
-                    strDayOfMon = GetContent(objDate.Day.ToString(), objDate);
-                    dateArr[i] = objDate;
-                    objDateArr.Add(objDate);
+                    strDayOfMon = GetContent(objDate.Day.ToString(), objDate.Date);
+                    dateArr[i] = objDate.Date;
+                    objDateArr.Add(objDate.Date);
                 }
                 else
                 {
@@ -780,7 +780,7 @@ namespace ICON.Utilities
             int day_index = objDate.Day;
 
             int dayOfWeek = (int)objDate.AddDays(-(day_index - 1)).DayOfWeek;
-            DateTime sundayOfThatWeek = objDate.AddDays(-(day_index - 1));
+            DateTime sundayOfThatWeek = objDate.Date.AddDays(-(day_index - 1));
 
             int daysInThisMonth = DateTime.DaysInMonth(objDate.Year, objDate.Month);
             int daysInLastMonth = DateTime.DaysInMonth(objDate.Year, (objDate.Month - 1 > 0 ? objDate.Month - 1 : 12));
@@ -871,8 +871,7 @@ namespace ICON.Utilities
             // Check if in that month, has 5 or 6 rows
             if (
                          (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 30 & dayOfWeek == 6) |
-                         (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 31 & (dayOfWeek == 5 | dayOfWeek == 6)) |
-                         (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 29 & dayOfWeek == 6)
+                         (DateTime.DaysInMonth(objDate.Year, objDate.Month) == 31 & (dayOfWeek == 5 | dayOfWeek == 6))
                         )
             {
                 MaxRow = 4;
@@ -893,7 +892,7 @@ namespace ICON.Utilities
                 for (int i = 0; i <= 6; i++)
                 {
                     objStringBuilder.AppendLine("<td");
-                    objStringBuilder.Append(" color='" + this.DayColor + "''");
+                    objStringBuilder.Append(" color='" + this.DayColor + "'");
                     objStringBuilder.Append(" border='" + this.DayBorderWidth + "'");
                     objStringBuilder.Append(" onmousemove=\"this.style.borderColor='" + this.DayColor_OnmouseOver + "'\"");
 
